@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using System.Text;
 using System.Threading;
 using KNmIctsyBD.ServiceReference;
@@ -33,6 +34,8 @@ namespace BridgeServer
             BridgeHost host = new BridgeHost(user, password, idleSeconds);
             host.AddServiceEndpoint(typeof(IBridgeService), new NetTcpBinding(SecurityMode.None),
                 "net.tcp://" + hostPort + "/" + service);
+            // Mono lets only ten sessions stay open at once unless told otherwise.
+            host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 100 });
             host.Open();
             return host;
         }
