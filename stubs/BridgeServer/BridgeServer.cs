@@ -34,7 +34,7 @@ namespace BridgeServer
             BridgeHost host = new BridgeHost(user, password, idleSeconds);
             host.AddServiceEndpoint(typeof(IBridgeService), new NetTcpBinding(SecurityMode.None),
                 "net.tcp://" + hostPort + "/" + service);
-            // Mono lets only ten sessions stay open at once unless told otherwise.
+            // Under Mono's default throttle a new session waits once some ten are open.
             host.Description.Behaviors.Add(new ServiceThrottlingBehavior { MaxConcurrentSessions = 100 });
             host.Open();
             return host;
@@ -96,11 +96,12 @@ namespace BridgeServer
 
         byte[] Packet(string provider, string call, params object[] values)
         {
+            byte[] packet = Encoding.UTF8.GetBytes(Take(call, new object[] { provider }.Concat(values).ToArray()));
             if (!providers.Contains(provider))
             {
                 providers.Add(provider);
             }
-            return Encoding.UTF8.GetBytes(Take(call, new object[] { provider }.Concat(values).ToArray()));
+            return packet;
         }
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
