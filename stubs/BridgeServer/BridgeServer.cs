@@ -18,6 +18,7 @@ namespace BridgeServer
         public readonly string User;
         public readonly string Password;
         public readonly TimeSpan Idle;
+        const int DefaultIdleSeconds = 600;
 
         BridgeHost(string user, string password, int idleSeconds) : base(typeof(BridgeService))
         {
@@ -29,7 +30,7 @@ namespace BridgeServer
         /// <summary>
         /// Opens the service at net.tcp://{hostPort}/{service}, the address ServiceWrapper builds.
         /// </summary>
-        public static BridgeHost Start(string hostPort, string service, string user, string password, int idleSeconds = 600)
+        public static BridgeHost Start(string hostPort, string service, string user, string password, int idleSeconds = DefaultIdleSeconds)
         {
             BridgeHost host = new BridgeHost(user, password, idleSeconds);
             host.AddServiceEndpoint(typeof(IBridgeService), new NetTcpBinding(SecurityMode.None),
@@ -43,7 +44,7 @@ namespace BridgeServer
         // BridgeServer.exe HOST:PORT SERVICE USER PASSWORD [IDLE_SECONDS]
         static void Main(string[] args)
         {
-            BridgeHost host = Start(args[0], args[1], args[2], args[3], args.Length > 4 ? int.Parse(args[4]) : 600);
+            BridgeHost host = Start(args[0], args[1], args[2], args[3], args.Length > 4 ? int.Parse(args[4]) : DefaultIdleSeconds);
             Console.WriteLine("listening on " + host.Description.Endpoints[0].Address);
             Thread.Sleep(Timeout.Infinite);
         }
@@ -58,18 +59,22 @@ namespace BridgeServer
         string program;
         readonly List<string> providers = new List<string>();
 
+        static BridgeHost Host
+        {
+            get { return (BridgeHost)OperationContext.Current.Host; }
+        }
+
         /// <summary>
         /// Prints the call's line and returns the text of its values. A session idle for longer than
         /// the host's idle time is dropped, and a session with no login may only log in.
         /// </summary>
         string Take(string call, params object[] values)
         {
-            BridgeHost host = (BridgeHost)OperationContext.Current.Host;
             string text = string.Join(", ", values.Select(Text));
             Console.WriteLine("company " + Text(company) + ", program " + Text(program) + ": " + call + "(" + text + ")");
-            if (DateTime.Now - lastCall > host.Idle)
+            if (DateTime.Now - lastCall > Host.Idle)
             {
-                Console.WriteLine("session dropped after " + host.Idle.TotalSeconds + " s of inactivity");
+                Console.WriteLine("session dropped after " + Host.Idle.TotalSeconds + " s of inactivity");
                 OperationContext.Current.Channel.Abort();
                 throw new FaultException("The session was dropped for inactivity");
             }
@@ -107,9 +112,8 @@ namespace BridgeServer
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
             Take("ProgramLogin", pDataIN.FirstOrDefault());
-            BridgeHost host = (BridgeHost)OperationContext.Current.Host;
-            loggedIn = pDataIN.Length > 1 && Equals(pDataIN[0], host.User) && Equals(pDataIN[1], host.Password);
-            pDataOUT = loggedIn ? new object[] { host.User } : new object[0];
+            loggedIn = pDataIN.Length > 1 && Equals(pDataIN[0], Host.User) && Equals(pDataIN[1], Host.Password);
+            pDataOUT = loggedIn ? new object[] { Host.User } : new object[0];
             pStError = loggedIn ? "" : "Wrong user or password";
             return loggedIn ? 0 : 1;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Text;
 using System.Threading;
 using Xunit;
 
@@ -50,7 +49,7 @@ namespace KNmIctsyBD.Tests
             Assert.Equal(0, clients[1].Progreso(new object[] { "P1" }, out dataOut, out error));
             Assert.Equal(new object[] { "P1" }, dataOut);
             object packet = clients[2].AS_GetRecords("Clientes", 3, out count, 0, "", ref parameters, ref ownerData);
-            Assert.Equal("\"Clientes\", 3, 0, \"\", [\"p1\"], null", Encoding.UTF8.GetString((byte[])packet));
+            Assert.Equal("\"Clientes\", 3, 0, \"\", [\"p1\"], null", KNmIctsyTests.Text(packet));
             Assert.Equal(DBNull.Value, clients[3].AS_ApplyUpdates("Clientes", "delta", 0, out count, ref ownerData));
             Dispose(clients);
         }

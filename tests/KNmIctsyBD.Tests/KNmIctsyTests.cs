@@ -24,7 +24,7 @@ namespace KNmIctsyBD.Tests
             client.Dispose();
         }
 
-        static string Text(object packet)
+        internal static string Text(object packet)
         {
             return Encoding.UTF8.GetString((byte[])packet);
         }
