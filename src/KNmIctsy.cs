@@ -131,19 +131,9 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
         }
         catch (System.TimeoutException eT)
         {
-            // A timeout is also retried here. The first attempt may already have applied the delta
-            // on the server, so the same update can be sent twice.
-            InicializaServer();
-
-            object res = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-            if (res is null)
-            {
-                return DBNull.Value;
-            }
-            else
-            {
-                return res;
-            }
+            // A timeout is not retried: the first attempt may already have applied the delta on the
+            // server, so it is reported with the inactivity message.
+            throw new System.Runtime.InteropServices.COMException(eT.GetType().FullName + Message);
         }
         catch (Exception e)
         {
@@ -690,8 +680,8 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
         }
         catch (System.ServiceModel.CommunicationException eCE)
         {
-            // A dropped connection or timeout replays the login and runs the SQL once more. If the
-            // first attempt had already run on the server, the statement runs twice.
+            // A dropped connection replays the login and runs the SQL once more. A timeout is not
+            // retried, because the first attempt may already have run the statement on the server.
             InicializaServer();
 
             object[] datos = (object[])pDataIN;
@@ -704,15 +694,7 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
         }
         catch (System.TimeoutException eT)
         {
-            InicializaServer();
-
-            object[] datos = (object[])pDataIN;
-            object[] out_datos;
-
-            int res = com.EjecutarSQL(datos, out out_datos, out pStError);
-            pDataOUT = out_datos;
-
-            return res;
+            throw new System.Runtime.InteropServices.COMException(eT.GetType().FullName + "  " + Message);
         }
         catch (Exception e)
         {
@@ -760,7 +742,7 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
 
     /// <summary>
     /// Progress queries reconnect and retry once on both communication errors and timeouts, like
-    /// EjecutarSQL.
+    /// AS_GetRecords.
     /// </summary>
     public int Progreso(object pDataIN, out object pDataOUT, out string pStError)
     {

@@ -37,20 +37,17 @@ namespace KNmIctsyBD.Tests
         [Fact]
         public void SomeCallsLogInAgainAndReturnTheAnswer()
         {
-            KNmIctsy[] clients = IdleClients(4);
+            KNmIctsy[] clients = IdleClients(2);
             object dataOut;
             string error;
             object parameters = "p1";
             object ownerData = null;
             int count;
 
-            Assert.Equal(0, clients[0].EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
-            Assert.Equal(new object[] { "SELECT 1" }, dataOut);
-            Assert.Equal(0, clients[1].Progreso(new object[] { "P1" }, out dataOut, out error));
+            Assert.Equal(0, clients[0].Progreso(new object[] { "P1" }, out dataOut, out error));
             Assert.Equal(new object[] { "P1" }, dataOut);
-            object packet = clients[2].AS_GetRecords("Clientes", 3, out count, 0, "", ref parameters, ref ownerData);
+            object packet = clients[1].AS_GetRecords("Clientes", 3, out count, 0, "", ref parameters, ref ownerData);
             Assert.Equal("\"Clientes\", 3, 0, \"\", [\"p1\"], null", KNmIctsyTests.Text(packet));
-            Assert.Equal(DBNull.Value, clients[3].AS_ApplyUpdates("Clientes", "delta", 0, out count, ref ownerData));
             Dispose(clients);
         }
 
@@ -61,8 +58,12 @@ namespace KNmIctsyBD.Tests
             string error;
             object ownerData = null;
             object parameters = "";
+            int count;
             Action<KNmIctsy>[] calls =
             {
+                // Not sent again after a timeout: the first attempt may already have run.
+                c => c.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error),
+                c => c.AS_ApplyUpdates("Clientes", "delta", 0, out count, ref ownerData),
                 c => c.Generic(new object[] { "a" }, out dataOut),
                 c => c.AS_DataRequest("Clientes", new object[] { "a" }),
                 c => c.AS_GetProviderNames(),
