@@ -69,7 +69,11 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
     {
         g_valueA = valueA;
         g_valueB = valueB;
-        // The previous channel, if any, is replaced without being closed or aborted.
+        // The previous channel, if any, is aborted before it is replaced.
+        if (com != null)
+        {
+            ((System.ServiceModel.IClientChannel)com).Abort();
+        }
         com = new ServiceWrapper<KNmIctsyBD.ServiceReference.IBridgeService>(valueA, valueB).Channel;
     }
     
