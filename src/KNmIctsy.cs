@@ -233,23 +233,23 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
         /// <returns>Datos retornados</returns>
         public object AS_DataRequest(string ProviderName, object Data)
     {
-        object[] daat;
+        object[] datos;
         // A value that is neither DBNull nor object[] throws InvalidCastException here, before the
         // try block, so it is not wrapped as a COMException.
         if (!(Data is DBNull))
         {
-            daat = (object[])Data;
+            datos = (object[])Data;
         }
         else
         {
             // DBNull is sent as a one-element array holding an empty string.
-            daat = new object[1];
-            daat[0] = "";
+            datos = new object[1];
+            datos[0] = "";
         }
 
         try
         {
-            return com.AS_DataRequest(ProviderName, daat);
+            return com.AS_DataRequest(ProviderName, datos);
         }
         catch(System.ServiceModel.FaultException eS)
         {
@@ -261,7 +261,7 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
             // reported with the inactivity message instead.
             InicializaServer();
 
-            return com.AS_DataRequest(ProviderName, daat);
+            return com.AS_DataRequest(ProviderName, datos);
         }
         catch(System.TimeoutException eT)
         {
@@ -420,12 +420,12 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
             g_data_in = p_data_in;
             // The value must be an object[]. Anything else ends in the general catch as a
             // COMException.
-            object[] culti = (object[])p_data_in;
+            object[] datos = (object[])p_data_in;
             object[] out_localdata;
 
             // The service's result code is passed back unchanged. InicializaServer treats 1 as a
             // failed login.
-            int res = com.ProgramLogin(culti, out out_localdata, out p_txtError);
+            int res = com.ProgramLogin(datos, out out_localdata, out p_txtError);
 
             p_data_out = out_localdata;
 
