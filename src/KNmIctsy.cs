@@ -512,8 +512,7 @@ public class KNmIctsy: KNmIctsyBD.IKNmIctsy, IAppServer, IDisposable
     {
         try
         {
-            DateTime out_datos = com.BuscarFechaServidor();
-            return out_datos;
+            return com.BuscarFechaServidor();
         }
         catch (System.ServiceModel.FaultException eS)
         {
