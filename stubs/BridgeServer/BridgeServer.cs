@@ -18,7 +18,7 @@ namespace BridgeServer
         public readonly string User;
         public readonly string Password;
         public readonly TimeSpan Idle;
-        const int DefaultIdleSeconds = 600;
+        public const int DefaultIdleSeconds = 600;
 
         BridgeHost(string user, string password, int idleSeconds) : base(typeof(BridgeService))
         {

@@ -13,7 +13,7 @@ namespace KNmIctsyBD.Tests
         public readonly string Address;
         readonly BridgeHost host;
 
-        public StandInServer() : this(600)
+        public StandInServer() : this(BridgeHost.DefaultIdleSeconds)
         {
         }
 
